@@ -108,7 +108,14 @@ public class CarControlCS : MonoBehaviour {
 		if (!mobileInput) {
 			return;
 		}
-		
+
+		wheels [0].motorTorque = maxTorque * VerticalInput;
+		wheels [1].motorTorque = maxTorque * VerticalInput;
+		wheels [2].motorTorque = maxTorque * VerticalInput;
+		wheels [3].motorTorque = maxTorque * VerticalInput;
+
+		wheels [0].steerAngle = maxSteer * HorizontalInput;
+		wheels [1].steerAngle = maxSteer * HorizontalInput;
 	}
 
 	void DriveMobile()
@@ -157,8 +164,9 @@ public class CarControlCS : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Exactly one of Drive and DriveMobile applies forces each step, depending on mobileInput. The
-    /// handbrake exists only on this path.
+    /// Drive applies forces each step when mobileInput is off; when it is on, GUIButtonControl applies
+    /// the on-screen buttons and DriveMobile then overrides them for each touch. The handbrake exists
+    /// only on this path.
     /// </summary>
     private void Drive()
     {
