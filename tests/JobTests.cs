@@ -1,0 +1,271 @@
+using GoogleMobileAds.Api;
+using UnityEngine;
+using Xunit;
+
+// The scripts share static state (Input, PlayerPrefs, AdMobAds, levelsNumber).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each job on the example's scene objects, the engine's calls sent by name.</summary>
+public class JobTests
+{
+    static CarControlCS Car(bool mobileInput)
+    {
+        var control = Program.Car().GetComponent<CarControlCS>();
+        control.mobileInput = mobileInput;
+        Input.touches = new Touch[0];
+        return control;
+    }
+
+    static void Step(CarControlCS control) => control.gameObject.SendMessage("FixedUpdate");
+
+    static void AssertWheels(CarControlCS control, float torque, float steer)
+    {
+        foreach (var wheel in control.wheels) Assert.Equal(torque, wheel.motorTorque);
+        Assert.Equal(steer, control.wheels[0].steerAngle);
+        Assert.Equal(steer, control.wheels[1].steerAngle);
+    }
+
+    [Fact]
+    public void ExampleDrivesLevelOneToCompletion()
+    {
+        PlayerPrefs.SetInt("LevelsLock", 0);
+        Program.Main(new[] { "1" });
+        Assert.Equal(2, PlayerPrefs.GetInt("LevelsLock"));
+        Assert.Equal(0, Time.timeScale);
+    }
+
+    [Fact]
+    public void KeysDriveAndHandbrake()
+    {
+        var control = Car(false);
+        Input.axes["Vertical"] = 0.5f;
+        Input.axes["Horizontal"] = -1;
+        Input.buttons.Add("Jump");
+        Step(control);
+        AssertWheels(control, 500, -30);
+        foreach (var wheel in control.wheels) Assert.Equal(control.handBrakeTorque, wheel.brakeTorque);
+
+        Input.buttons.Remove("Jump");
+        Step(control);
+        foreach (var wheel in control.wheels) Assert.Equal(0, wheel.brakeTorque);
+    }
+
+    [Fact]
+    public void StationaryTouchDrivesAndEndedTouchStops()
+    {
+        var control = Car(true);
+        Input.touches = new[] { new Touch { phase = TouchPhase.Stationary } };
+        Step(control);
+        AssertWheels(control, -1000, 30);
+
+        Input.touches = new[] { new Touch { phase = TouchPhase.Ended } };
+        Step(control);
+        AssertWheels(control, 0, 0);
+    }
+
+    [Fact]
+    public void OnScreenButtonsDrive()
+    {
+        var control = Car(true);
+        control.Accelerate(true);
+        control.LeftMove(true);
+        Step(control);
+        AssertWheels(control, 1000, -30);
+
+        control.DownAccelerate(false);
+        Step(control);
+        AssertWheels(control, 0, -30);
+    }
+
+    [Fact]
+    public void SpeedIsInMphAndCappedBothWays()
+    {
+        var control = Car(false);
+        var body = control.GetComponent<Rigidbody>();
+        body.velocity = new Vector3(0, 0, 20);
+        Step(control);
+        Assert.Equal(44.7, control.currentSpeed, 1);
+        Assert.Equal(20, body.velocity.z);
+
+        body.velocity = new Vector3(0, 0, 70);
+        Step(control);
+        Assert.Equal(69.3, body.velocity.z, 3);
+
+        body.velocity = new Vector3(0, 0, -30);
+        Step(control);
+        Assert.Equal(-29.7, body.velocity.z, 3);
+    }
+
+    [Fact]
+    public void EnginePitchFollowsGears()
+    {
+        var control = Car(false);
+        control.GearRatio = new float[] { 20, 40, 60 };
+        var engine = control.GetComponent<AudioSource>();
+        control.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 50 / 2.2369363f);
+        Step(control);
+        Assert.Equal(2.3, engine.pitch, 3);
+
+        control.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 5);
+        Step(control);
+        Assert.Equal(2.3, engine.pitch, 3);
+    }
+
+    [Fact]
+    public void TiresTakeWheelPosesAndStartSetsBalance()
+    {
+        var control = Car(false);
+        control.centerOfGravity = new Vector3(0, -0.5f, 0.2f);
+        control.gameObject.SendMessage("Start");
+        Assert.Equal(control.centerOfGravity, control.GetComponent<Rigidbody>().centerOfMass);
+
+        var pose = new Quaternion(0.6f, 0, 0, 0.8f);
+        for (int i = 0; i < 4; i++)
+        {
+            control.wheels[i].transform.position = new Vector3(i, 0, 1);
+            control.wheels[i].transform.rotation = pose;
+        }
+        Step(control);
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.Equal(new Vector3(i, 0, 1), control.tires[i].transform.position);
+            Assert.Equal(pose, control.tires[i].transform.rotation);
+        }
+    }
+
+    [Fact]
+    public void TrafficAheadWarnsOnce()
+    {
+        GameObject car = Program.Car();
+        AudioSource warning = car.GetComponent<CarDetection>().audiosource;
+        GameObject other = Program.Thing("trafic", 0, 15);
+        car.SendMessage("Update");
+        Assert.False(warning.isPlaying);
+        other.transform.position = new Vector3(0, 0, -5);
+        car.SendMessage("Update");
+        Assert.False(warning.isPlaying);
+
+        other.transform.position = new Vector3(0, 0, 8);
+        car.SendMessage("Update");
+        Assert.True(warning.isPlaying);
+        warning.Stop();
+        car.SendMessage("Update");
+        Assert.False(warning.isPlaying);
+
+        warning.Play();
+        other.tag = "Coin";
+        car.SendMessage("Update");
+        Assert.False(warning.isPlaying);
+        Object.Destroy(other);
+    }
+
+    [Fact]
+    public void CoinAddsCredits()
+    {
+        GameObject car = Program.Car();
+        GameObject coin = Program.Thing("Coin", 0, 0);
+        car.SendMessage("OnTriggerEnter", coin.GetComponent<Collider>());
+        Assert.Equal("Credits :7", car.GetComponent<CoinCatcher>().scoreText.text);
+        Assert.False(coin);
+    }
+
+    /// <summary>Chooses the level on the selection screen, then plays it: coins, then the checkpoint.</summary>
+    static CoinCatcher Play(int level, int levelsLock, int coins)
+    {
+        PlayerPrefs.SetInt("LevelsLock", levelsLock);
+        new GameObject().AddComponent<LevelSlectionListener>().SelectLevel(level);
+        AdMobAds.RequestInterstitial();
+        Time.timeScale = 1;
+        GameObject car = Program.Car();
+        var catcher = car.GetComponent<CoinCatcher>();
+        catcher.audio.Play();
+        car.SendMessage("Start");
+        for (int i = 0; i < coins; i++) car.SendMessage("OnTriggerEnter", Program.Thing("Coin", 0, 0).GetComponent<Collider>());
+        car.SendMessage("OnTriggerEnter", Program.Thing("checkPoint", 0, 0).GetComponent<Collider>());
+        return catcher;
+    }
+
+    [Fact]
+    public void CheckpointCompletesLevelWithEnoughCredits()
+    {
+        CoinCatcher catcher = Play(1, 1, 4);
+        Assert.True(catcher.levelComplet.gameObject.activeSelf);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(2, PlayerPrefs.GetInt("LevelsLock"));
+        Assert.False(catcher.audio.isPlaying);
+        Assert.True(catcher.audio2.isPlaying);
+        Assert.Equal(1, AdMobAds.interstitial.shown);
+
+        catcher = Play(1, 1, 3);
+        Assert.False(catcher.levelComplet.gameObject.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(1, PlayerPrefs.GetInt("LevelsLock"));
+        Assert.Equal(0, AdMobAds.interstitial.shown);
+    }
+
+    [Fact]
+    public void ReplaySavesNothingButLastLevelAlwaysShowsAd()
+    {
+        CoinCatcher catcher = Play(2, 4, 5);
+        Assert.True(catcher.levelComplet.gameObject.activeSelf);
+        Assert.Equal(4, PlayerPrefs.GetInt("LevelsLock"));
+        Assert.True(catcher.audio.isPlaying);
+        Assert.Equal(0, AdMobAds.interstitial.shown);
+
+        catcher = Play(5, 5, 8);
+        Assert.True(catcher.levelComplet.gameObject.activeSelf);
+        Assert.Equal(5, PlayerPrefs.GetInt("LevelsLock"));
+        Assert.Equal(1, AdMobAds.interstitial.shown);
+    }
+
+    [Fact]
+    public void LevelOpensOnceUnlocked()
+    {
+        var menu = new GameObject().AddComponent<LevelSlectionListener>();
+        PlayerPrefs.SetInt("LevelsLock", 0);
+        menu.SelectLevel(1);
+        Assert.Equal(1, LevelSlectionListener.levelsNumber);
+        menu.SelectLevel(2);
+        Assert.Equal(1, LevelSlectionListener.levelsNumber);
+
+        Play(2, 2, 5);
+        Assert.Equal(2, LevelSlectionListener.levelsNumber);
+        Assert.Equal(3, PlayerPrefs.GetInt("LevelsLock"));
+    }
+
+    [Fact]
+    public void InterstitialShowsOnlyOnceLoaded()
+    {
+        AdMobAds.OpenMainMenuAd = false;
+        var ads = new GameObject();
+        ads.AddComponent<AdMobAds>();
+        ads.SendMessage("Start");
+        AdMobAds.ShowInterstitial();
+        Assert.Equal(1, AdMobAds.interstitial.shown);
+
+        AdMobAds.interstitial = new InterstitialAd("not loaded yet");
+        AdMobAds.ShowInterstitial();
+        AdMobAds.OpenMainMenuAd = true;
+        ads.SendMessage("Update");
+        Assert.Equal(0, AdMobAds.interstitial.shown);
+
+        AdMobAds.interstitial.LoadAd(new AdRequest.Builder().Build());
+        ads.SendMessage("Update");
+        ads.SendMessage("Update");
+        Assert.Equal(1, AdMobAds.interstitial.shown);
+        Assert.False(AdMobAds.OpenMainMenuAd);
+    }
+
+    [Fact]
+    public void BannerFollowsRequests()
+    {
+        AdMobAds.RequestBanner();
+        Assert.True(AdMobAds.bannerView.visible);
+        AdMobAds.hideBanner();
+        Assert.False(AdMobAds.bannerView.visible);
+        AdMobAds.ShowBanner();
+        Assert.True(AdMobAds.bannerView.visible);
+        AdMobAds.DestroyBanner();
+        Assert.True(AdMobAds.bannerView.destroyed);
+    }
+}
