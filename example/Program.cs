@@ -1,5 +1,5 @@
-// The start: does the engine's part for one level. It builds the scene from the real scripts and
-// sends the engine's calls, setting Input as the device and the velocity as the physics would.
+// The start: the engine's part for one level. It builds the scene from the real scripts, sends the
+// engine's calls and sets Input as the device and the velocity as the physics would.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -57,7 +57,7 @@ public static class Program
                 $"speed {control.currentSpeed:F1} mph, pitch {car.GetComponent<AudioSource>().pitch:F2}, warning {(warning.isPlaying ? "plays" : "off")}");
         }
         Console.WriteLine($"{catcher.scoreText.text}; level complete shows: {catcher.levelComplet.gameObject.activeSelf}; " +
-            $"time scale: {Time.timeScale}; LevelsLock: {PlayerPrefs.GetInt("LevelsLock")}; interstitials shown: {AdMobAds.interstitial.shown}");
+            $"time scale: {Time.timeScale}; LevelsLock: {PlayerPrefs.GetInt("LevelsLock")}; interstitials shown: {GoogleMobileAds.Api.InterstitialAd.shown}");
     }
 
     /// <summary>The level's car as its scene holds it, for the level chosen before.</summary>

@@ -22,6 +22,11 @@ public class AdMobAds : MonoBehaviour
         {
             _Instance = this;
         }
+        else
+        {
+            Destroy(gameObject);
+            return;
+        }
         // Kept across scene loads so Update keeps checking OpenMainMenuAd after the scene changes.
         DontDestroyOnLoad(this.gameObject);
         RequestInterstitial();
@@ -40,7 +45,7 @@ public class AdMobAds : MonoBehaviour
         {
 
             interstitial.Show();
-
+            RequestInterstitial();
             OpenMainMenuAd = false;
         }
            
@@ -97,6 +102,7 @@ public class AdMobAds : MonoBehaviour
         if (interstitial.IsLoaded())
         {
             interstitial.Show();
+            RequestInterstitial();
         }
         Debug.Log("show interstatial is called");
     }

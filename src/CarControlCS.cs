@@ -126,25 +126,27 @@ public class CarControlCS : MonoBehaviour {
 		}
 
         foreach (Touch touch in Input.touches) {
-			if (touch.phase == TouchPhase.Stationary) {
+			// Four screen columns from the left: steer left, steer right, reverse, accelerate.
+			int column = (int)(touch.position.x * 4 / Screen.width);
+			if (touch.phase == TouchPhase.Stationary && column == 3) {
 				throttleInput = 1;
 			} else if (touch.phase == TouchPhase.Ended) {
 				throttleInput = 0;
 			}
-			if (touch.phase == TouchPhase.Stationary) {
+			if (touch.phase == TouchPhase.Stationary && column == 2) {
 				throttleInput = -1;
 			} else if (touch.phase == TouchPhase.Ended) {
 				throttleInput = 0;
 			}
 
 
-			if (touch.phase == TouchPhase.Stationary) {
+			if (touch.phase == TouchPhase.Stationary && column == 0) {
 				steerInput = -1;
 			} else if (touch.phase == TouchPhase.Ended) {
 				steerInput = 0;
 			}
 
-			if (touch.phase == TouchPhase.Stationary) {
+			if (touch.phase == TouchPhase.Stationary && column == 1) {
 				steerInput = 1;
 			} else if (touch.phase == TouchPhase.Ended) {
 				steerInput = 0;

@@ -33,6 +33,11 @@ public class CarDetection : MonoBehaviour
                 trigger = false;
             }
         }
+        else
+        {
+            audiosource.Stop();
+            trigger = false;
+        }
 
 
     }

@@ -35,10 +35,15 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         bool loaded;
-        public int shown;
+        // All shown so far; a shown ad is spent.
+        public static int shown;
         public InterstitialAd(string adUnitId) { }
         public void LoadAd(AdRequest request) => loaded = true;
         public bool IsLoaded() => loaded;
-        public void Show() => shown++;
+        public void Show()
+        {
+            shown++;
+            loaded = false;
+        }
     }
 }

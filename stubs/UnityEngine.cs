@@ -83,7 +83,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 v) => Rotate(new Vector3(rotation.x, rotation.y, rotation.z), v);
         public Vector3 InverseTransformDirection(Vector3 v) => Rotate(new Vector3(-rotation.x, -rotation.y, -rotation.z), v);
 
-        /// <summary>v + w t + q × t with t = 2 q × v, for the unit quaternion (q, rotation.w).</summary>
         Vector3 Rotate(Vector3 q, Vector3 v)
         {
             Vector3 t = Cross(q, v) * 2;
@@ -102,6 +101,12 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+    }
+
+    public struct Vector2
+    {
+        public float x, y;
+        public Vector2(float x, float y) { this.x = x; this.y = y; }
     }
 
     public struct Quaternion
@@ -144,8 +149,8 @@ namespace UnityEngine
     public static class Physics
     {
         /// <summary>
-        /// Each active collider in the scene counts as a sphere of radius 1 around its position; the
-        /// nearest one the ray enters within maxDistance is hit. A ray starting inside one misses it.
+        /// Active colliders are spheres of radius 1; the nearest one the ray enters within maxDistance
+        /// is hit, and one holding the origin is missed.
         /// </summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
@@ -169,6 +174,7 @@ namespace UnityEngine
     public struct Touch
     {
         public TouchPhase phase;
+        public Vector2 position;
     }
 
     public enum TouchPhase { Stationary, Ended }
@@ -196,6 +202,11 @@ namespace UnityEngine
         public static int GetInt(string key) => Values.TryGetValue(key, out int value) ? value : 0;
         public static void SetInt(string key, int value) => Values[key] = value;
         public static void Save() => File.WriteAllLines(file, Values.Select(p => p.Key + "=" + p.Value));
+    }
+
+    public static class Screen
+    {
+        public static int width = 1280;
     }
 
     public static class Time

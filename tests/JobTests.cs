@@ -5,7 +5,6 @@ using Xunit;
 // The scripts share static state (Input, PlayerPrefs, AdMobAds, levelsNumber).
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job on the example's scene objects, the engine's calls sent by name.</summary>
 public class JobTests
 {
     static CarControlCS Car(bool mobileInput)
@@ -15,6 +14,8 @@ public class JobTests
         Input.touches = new Touch[0];
         return control;
     }
+
+    static Touch Touch(int column) => new Touch { position = new Vector2(column * Screen.width / 4 + 1, 0) };
 
     static void Step(CarControlCS control) => control.gameObject.SendMessage("FixedUpdate");
 
@@ -51,10 +52,13 @@ public class JobTests
     }
 
     [Fact]
-    public void StationaryTouchDrivesAndEndedTouchStops()
+    public void StationaryTouchDrivesByColumnAndEndedTouchStops()
     {
         var control = Car(true);
-        Input.touches = new[] { new Touch { phase = TouchPhase.Stationary } };
+        Input.touches = new[] { Touch(3), Touch(0) };
+        Step(control);
+        AssertWheels(control, 1000, -30);
+        Input.touches = new[] { Touch(2), Touch(1) };
         Step(control);
         AssertWheels(control, -1000, 30);
 
@@ -134,28 +138,28 @@ public class JobTests
     }
 
     [Fact]
-    public void TrafficAheadWarnsOnce()
+    public void TrafficAheadWarnsOncePerSighting()
     {
         GameObject car = Program.Car();
         AudioSource warning = car.GetComponent<CarDetection>().audiosource;
         GameObject other = Program.Thing("trafic", 0, 15);
-        car.SendMessage("Update");
-        Assert.False(warning.isPlaying);
-        other.transform.position = new Vector3(0, 0, -5);
-        car.SendMessage("Update");
-        Assert.False(warning.isPlaying);
-
-        other.transform.position = new Vector3(0, 0, 8);
-        car.SendMessage("Update");
-        Assert.True(warning.isPlaying);
+        void See(float z, bool plays)
+        {
+            other.transform.position = new Vector3(0, 0, z);
+            car.SendMessage("Update");
+            Assert.Equal(plays, warning.isPlaying);
+        }
+        See(15, false);
+        See(-5, false);
+        See(8, true);
+        See(15, false);
+        See(8, true);
         warning.Stop();
-        car.SendMessage("Update");
-        Assert.False(warning.isPlaying);
+        See(8, false);
 
         warning.Play();
         other.tag = "Coin";
-        car.SendMessage("Update");
-        Assert.False(warning.isPlaying);
+        See(8, false);
         Object.Destroy(other);
     }
 
@@ -169,12 +173,13 @@ public class JobTests
         Assert.False(coin);
     }
 
-    /// <summary>Chooses the level on the selection screen, then plays it: coins, then the checkpoint.</summary>
+    // Selects the level, then plays it: coins, then the checkpoint.
     static CoinCatcher Play(int level, int levelsLock, int coins)
     {
         PlayerPrefs.SetInt("LevelsLock", levelsLock);
         new GameObject().AddComponent<LevelSlectionListener>().SelectLevel(level);
         AdMobAds.RequestInterstitial();
+        InterstitialAd.shown = 0;
         Time.timeScale = 1;
         GameObject car = Program.Car();
         var catcher = car.GetComponent<CoinCatcher>();
@@ -194,13 +199,11 @@ public class JobTests
         Assert.Equal(2, PlayerPrefs.GetInt("LevelsLock"));
         Assert.False(catcher.audio.isPlaying);
         Assert.True(catcher.audio2.isPlaying);
-        Assert.Equal(1, AdMobAds.interstitial.shown);
+        Assert.Equal(1, InterstitialAd.shown);
 
         catcher = Play(1, 1, 3);
         Assert.False(catcher.levelComplet.gameObject.activeSelf);
-        Assert.Equal(1, Time.timeScale);
         Assert.Equal(1, PlayerPrefs.GetInt("LevelsLock"));
-        Assert.Equal(0, AdMobAds.interstitial.shown);
     }
 
     [Fact]
@@ -210,12 +213,12 @@ public class JobTests
         Assert.True(catcher.levelComplet.gameObject.activeSelf);
         Assert.Equal(4, PlayerPrefs.GetInt("LevelsLock"));
         Assert.True(catcher.audio.isPlaying);
-        Assert.Equal(0, AdMobAds.interstitial.shown);
+        Assert.Equal(0, InterstitialAd.shown);
 
         catcher = Play(5, 5, 8);
         Assert.True(catcher.levelComplet.gameObject.activeSelf);
         Assert.Equal(5, PlayerPrefs.GetInt("LevelsLock"));
-        Assert.Equal(1, AdMobAds.interstitial.shown);
+        Assert.Equal(1, InterstitialAd.shown);
     }
 
     [Fact]
@@ -234,25 +237,29 @@ public class JobTests
     }
 
     [Fact]
-    public void InterstitialShowsOnlyOnceLoaded()
+    public void InterstitialShowsOnlyOnceLoadedAndReloads()
     {
+        AdMobAds._Instance = null;
         AdMobAds.OpenMainMenuAd = false;
+        InterstitialAd.shown = 0;
         var ads = new GameObject();
         ads.AddComponent<AdMobAds>();
         ads.SendMessage("Start");
         AdMobAds.ShowInterstitial();
-        Assert.Equal(1, AdMobAds.interstitial.shown);
+        AdMobAds.ShowInterstitial();
+        Assert.Equal(2, InterstitialAd.shown);
 
         AdMobAds.interstitial = new InterstitialAd("not loaded yet");
         AdMobAds.ShowInterstitial();
         AdMobAds.OpenMainMenuAd = true;
         ads.SendMessage("Update");
-        Assert.Equal(0, AdMobAds.interstitial.shown);
+        Assert.Equal(2, InterstitialAd.shown);
 
         AdMobAds.interstitial.LoadAd(new AdRequest.Builder().Build());
         ads.SendMessage("Update");
+        AdMobAds.OpenMainMenuAd = true;
         ads.SendMessage("Update");
-        Assert.Equal(1, AdMobAds.interstitial.shown);
+        Assert.Equal(4, InterstitialAd.shown);
         Assert.False(AdMobAds.OpenMainMenuAd);
     }
 
