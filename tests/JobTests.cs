@@ -15,7 +15,7 @@ public class JobTests
         return control;
     }
 
-    static Touch Touch(int column) => new Touch { position = new Vector2(column * Screen.width / 4 + 1, 0) };
+    static Touch TouchAt(int column) => new Touch { phase = TouchPhase.Stationary, position = new Vector2(column * Screen.width / 4 + 1, 0) };
 
     static void Step(CarControlCS control) => control.gameObject.SendMessage("FixedUpdate");
 
@@ -55,10 +55,10 @@ public class JobTests
     public void StationaryTouchDrivesByColumnAndEndedTouchStops()
     {
         var control = Car(true);
-        Input.touches = new[] { Touch(3), Touch(0) };
+        Input.touches = new[] { TouchAt(3), TouchAt(0) };
         Step(control);
         AssertWheels(control, 1000, -30);
-        Input.touches = new[] { Touch(2), Touch(1) };
+        Input.touches = new[] { TouchAt(2), TouchAt(1) };
         Step(control);
         AssertWheels(control, -1000, 30);
 
