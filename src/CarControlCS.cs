@@ -83,11 +83,8 @@ public class CarControlCS : MonoBehaviour {
 		// 2.2369363 converts m/s to mph, so 20 m/s gives about 44.7. maxSpeed, maxReverseSpeed and
 		// GearRatio are in mph.
 		currentSpeed = GetComponent<Rigidbody> ().velocity.magnitude * 2.2369363f;
-		float speed = GetComponent<Rigidbody> ().velocity.magnitude;
 
 		Vector3 localVel = transform.InverseTransformDirection (GetComponent<Rigidbody> ().velocity);
-
-		speed *= 2.2369363f;
 
 		// A soft cap: velocity loses 1% each physics step while over the limit, so 50 steps leave
 		// about 60%. The reverse limit uses only the backward local component.
