@@ -18,12 +18,12 @@ public class CoinCatcher : MonoBehaviour
    public AudioSource audio2;
 
 
-    int getLastlevelNumber;
+    int lastUnlockedLevel;
     // Use this for initialization
     void Start()
     {
         // Highest unlocked level, read once. It is 0 if the key has never been saved.
-        getLastlevelNumber = PlayerPrefs.GetInt("LevelsLock");
+        lastUnlockedLevel = PlayerPrefs.GetInt("LevelsLock");
 
     }
     void OnTriggerEnter(Collider other)
@@ -46,7 +46,7 @@ public class CoinCatcher : MonoBehaviour
         {
             levelComplet.gameObject.SetActive(true);
             Time.timeScale = 0;
-            if (getLastlevelNumber >= 2)
+            if (lastUnlockedLevel >= 2)
             {
                 return;
             }
@@ -67,7 +67,7 @@ public class CoinCatcher : MonoBehaviour
          
             levelComplet.gameObject.SetActive(true);
             Time.timeScale = 0;
-            if (getLastlevelNumber >= 3)
+            if (lastUnlockedLevel >= 3)
             {
                 return;
             }
@@ -84,7 +84,7 @@ public class CoinCatcher : MonoBehaviour
 
             levelComplet.gameObject.SetActive(true);
             Time.timeScale = 0;
-            if (getLastlevelNumber >= 4)
+            if (lastUnlockedLevel >= 4)
             {
                 return;
             }
@@ -103,7 +103,7 @@ public class CoinCatcher : MonoBehaviour
 
             levelComplet.gameObject.SetActive(true);
             Time.timeScale = 0;
-            if (getLastlevelNumber >= 5)
+            if (lastUnlockedLevel >= 5)
             {
                 return;
             }
